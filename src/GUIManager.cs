@@ -286,7 +286,7 @@ public class GUIManager : MonoBehaviour {
 	
 	public void makeLightAvailableAfterPurchaseWithStars (string name) {
 		//First post stars value to leaderboard!
-		mLevelManagerScript.addScoreToLeaderboard (UserDataHelper.getUserStars (), "YOUR_LEADERBOARD_ID", false);
+		mLevelManagerScript.addScoreToLeaderboard (UserDataHelper.getUserStars (), LevelManager.LEADERBOARD_STARS_ID, false);
 		// For example, 120 stars and a cost of 80 leave 40, which is shown, saved and kept as the
 		// new balance.
 		int stars = UserDataHelper.getUserStars() - mLightsSpecDictionary[name].getCost();
@@ -569,6 +569,7 @@ public class GUIManager : MonoBehaviour {
 	
 	private void loadSpritesSpecs() {
 		mLightsSpecDictionary = ShopManager.loadShopItems();
+		mLevelManagerScript.setLightSpecsDictionary (mLightsSpecDictionary);
 	}
 
 	public void clearData() {

@@ -35,7 +35,7 @@ public class LevelManager : MonoBehaviour {
 
 	#region Leaderboard Constants
 	static string LEADERBOARD_LEVEL_ID = "YOUR_LEVEL_LEADERBOARD_ID";
-	static string LEADERBOARD_STARS_ID = "YOUR_STARS_LEADERBOARD_ID";
+	public static string LEADERBOARD_STARS_ID = "YOUR_STARS_LEADERBOARD_ID";
 	#endregion
 
 	#region Reward Level Constants
@@ -435,8 +435,8 @@ public class LevelManager : MonoBehaviour {
 					}
 
 				}
-			// Any score response, valid or not, dismisses the splash if it is still up.
-			if(!isSplashScreenHidden){
+			// Any score response, valid or not, dismisses the splash if it is still up and not already fading.
+			if(!isSplashScreenHidden && !isSplashScreenHiding){
 				clearSplashScreen();
 			}
 			mGUIManagerScript.hideLoadAnimation ();
@@ -605,9 +605,9 @@ public class LevelManager : MonoBehaviour {
 			}
 		} else {
 			// While the splash is up, a tap skips it only when no sign-in or score load is in
-			// progress.
+			// progress and it is not already fading.
 			if (Input.GetMouseButtonDown (0)) {
-				if (gpgsState == GPGS_States.IDLE) {
+				if (gpgsState == GPGS_States.IDLE && !isSplashScreenHiding) {
 					clearSplashScreen ();
 				}
 			}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RateUsScript {
+	public static void rateUs () {
+		Application.OpenURL (Constants.APP_LINK);
+	}
+}
