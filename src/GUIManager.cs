@@ -290,12 +290,12 @@ public class GUIManager : MonoBehaviour {
 		// For example, 120 stars and a cost of 80 leave 40, which is shown, saved and kept as the
 		// new balance.
 		int stars = UserDataHelper.getUserStars() - mLightsSpecDictionary[name].getCost();
-		//Update user interface
-		setStarsUI(stars);
 		//update light shop manager 				
 		ShopManager.setAvailableLight(name);
 		//add the light to available lights
 		UserDataHelper.addLightToAvailableLights(name);
+		//Update user interface, after the light is added so the "more lights" hint counts it
+		setStarsUI(stars);
 		//Update user stars in memory and storage file			
 		UserDataHelper.saveUserStars(stars);
 		//set as current light
@@ -319,6 +319,7 @@ public class GUIManager : MonoBehaviour {
 			}
 			//add the light to available lights
 			UserDataHelper.addLightToAvailableLights(mAdRewardLight);
+			setStarsUI(UserDataHelper.getUserStars());
 			//set as current light
 			mLevelManagerScript.setCurrentLight(mAdRewardLight);
 			mAudioSource.PlayOneShot(newLightSound, 1.0f);

@@ -37,6 +37,7 @@ namespace UnityEngine {
 			return default (T);
 		}
 		public void Call (string methodName, params object[] args) { record (className + "." + methodName + "(" + string.Join (", ", args) + ")"); }
+		public override string ToString () { return className; }
 		public T GetStatic<T> (string fieldName) {
 			if (typeof (T) == typeof (string))
 				return (T)(object)fieldName;

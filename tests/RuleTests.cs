@@ -1,5 +1,8 @@
 using System.IO;
+using System.Linq;
+using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
@@ -49,5 +52,82 @@ public class RuleTests {
 		Assert.Equal (0, UserDataHelper.getUserStars ());
 		Assert.Equal (0, UserDataHelper.getUserHighScore ());
 		Assert.Equal (new[] { Constants.LIGHT_BULB }, UserDataHelper.getAvailableLights ());
+	}
+
+	[Fact]
+	public void ACatchFlipsDirectionAndBatteryAStarAddsAStarAndAPassedTargetFailsTheLevel () {
+		Game.Launch (build: false);
+		UserDataHelper.saveUserScore (2);
+		Scene.Build ();
+		Spawner spawner = Scene.levelManager.GetComponent<Spawner> ();
+		spawner.dormantElectron = spawner.starDormantElectron;
+		Engine.Run (4f);
+		Game.Tap ();
+		Game.Catch ();
+		Assert.Equal (1, UserDataHelper.getUserStars ());
+		Assert.Equal ("2", Game.Count ());
+		Assert.Equal ("l2r", Game.Electron ().transform.parent.Find ("Battery").GetComponent<Animator> ().triggers.Last ());
+		float before = Mathf.Atan2 (Game.Electron ().transform.position.y, Game.Electron ().transform.position.x);
+		Engine.Frame (1f / 60f);
+		Assert.True (Mathf.Atan2 (Game.Electron ().transform.position.y, Game.Electron ().transform.position.x) > before);
+
+		Engine.Run (2.5f);
+		Assert.False (Game.Electron ().run);
+		Assert.Null (Game.Target ());
+		Assert.Equal (1, Scene.levelManager.getFailCount ());
+	}
+
+	[Fact]
+	public void ClearingATenthLevelStepsTheBackgroundColourAndOffersItsReward () {
+		Game.Launch (build: false);
+		UserDataHelper.saveUserScore (39);
+		UserDataHelper.addRewardedAward (LevelManager.REWARD_STARS_FIRST_LAUNCH);
+		UserDataHelper.addRewardedAward ("reward_stars_100_30");
+		Scene.Build ();
+		Engine.Run (4f);
+		Assert.Equal (Game.DarkColours () [3], Game.Background ());
+		Assert.False (Scene.gui.showRewardButtonPanel.activeSelf);
+		Game.PlayLevel ();
+
+		Assert.Equal (Game.DarkColours () [4], Game.Background ());
+		Assert.True (Scene.gui.showRewardButtonPanel.activeSelf);
+		int stars = UserDataHelper.getUserStars ();
+		Scene.gui.onShowRewardButtonClicked ();
+		Scene.gui.generalRewardNoticeAcceptClicked ();
+		Assert.Equal (stars + 100, UserDataHelper.getUserStars ());
+		Assert.True (UserDataHelper.checkIsRewarded ("reward_stars_100_40"));
+	}
+
+	[Fact]
+	public void TheShopWantsTheLevelsAndAFinishedAd () {
+		Game.Launch ();
+		Scene.gui.onScrollLightClicked ("neon");
+		Assert.Contains ("notEnoughLevels", Scene.gui.userScore.GetComponent<Animator> ().triggers);
+		Advertisement.result = ShowResult.Skipped;
+		Scene.gui.onScrollLightClicked ("lantern");
+
+		Assert.Equal (1, Advertisement.shown);
+		Assert.False (UserDataHelper.getIsLightAvailable ("lantern"));
+		Assert.True (GameObject.Find ("LightsScroller").transform.Find ("lantern").Find ("Lock").gameObject.activeSelf);
+		Assert.Equal (Constants.LIGHT_BULB, Scene.levelManager.getCurrentLight ());
+		Assert.False (GUIManager.showingAd);
+	}
+
+	[Fact]
+	public void ARefusedSignInIsSavedADeniedOneIsNotRetriedAndTheLeaderboardSignsInFirst () {
+		Game.Launch (build: false);
+		PlayGamesPlatform.PlayerRefuses = true;
+		Scene.Build ();
+		Engine.Run (4f);
+		Assert.Equal ("failed", UserDataHelper.getSocialSignInStatus ());
+		Scene.gui.OnSocialSignInCancelBtnClick ();
+		Assert.Equal ("denied", UserDataHelper.getSocialSignInStatus ());
+
+		Game.Launch (fresh: false);
+		Assert.False (Social.localUser.authenticated);
+		Assert.Equal ("denied", UserDataHelper.getSocialSignInStatus ());
+		Scene.gui.onNewLeaderboardClick ();
+		Assert.True (Social.localUser.authenticated);
+		Assert.Equal ("successful", UserDataHelper.getSocialSignInStatus ());
 	}
 }
