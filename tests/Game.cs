@@ -20,10 +20,13 @@ public static class Game {
 			Application.persistentDataPath = Path.Combine (Path.GetTempPath (), "game-test-" + Path.GetRandomFileName ());
 			UserDataHelper.deleteAllData ();
 		}
-		if (build) {
-			Scene.Build ();
-			Engine.Run (4f);
-		}
+		if (build)
+			Build ();
+	}
+
+	public static void Build () {
+		Scene.Build ();
+		Engine.Run (4f);
 	}
 
 	// Runs the start as its own process on this data folder, and returns what it printed.

@@ -49,8 +49,7 @@ public class JobTests {
 	public void J3_AFailedLevelTurnsRedAndATapReplaysItAtItsFullCount () {
 		Game.Launch (build: false);
 		UserDataHelper.saveUserScore (1);
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		Game.Tap ();
 		Game.Catch ();
 		Game.Tap ();
@@ -78,8 +77,7 @@ public class JobTests {
 	public void J4_AnotherChanceResumesAtTheCountShownAndAnUnfinishedAdLeavesTheLevelFailed () {
 		Game.Launch (build: false);
 		UserDataHelper.saveUserScore (6);
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		Game.Tap ();
 		Game.Catch ();
 		Game.Catch ();
@@ -102,8 +100,7 @@ public class JobTests {
 	public void J5_SettingsSelectAPlayedLevelAndMakeItLive () {
 		Game.Launch (build: false);
 		UserDataHelper.saveUserScore (2);
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		gui.onSettingsClick ();
 		Text setLevel = GameObject.Find ("SetLevelTxt").GetComponent<Text> ();
 		Assert.Equal ("3", setLevel.text);
@@ -130,8 +127,7 @@ public class JobTests {
 		Game.Launch (build: false);
 		UserDataHelper.saveUserScore (20);
 		UserDataHelper.saveUserStars (40);
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		gui.onMoreLightsClick ();
 		Assert.True (gui.lightsShowing);
 
@@ -173,8 +169,7 @@ public class JobTests {
 	public void J8_RateUsShowsOnTheSixthLevelAndOkOpensTheStore () {
 		Game.Launch (build: false);
 		UserDataHelper.saveUserScore (5);
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		Game.PlayLevel ();
 		Assert.True (Scene.rateUs.activeSelf);
 		gui.onRateUsLaterBtnClicked ();
@@ -190,8 +185,7 @@ public class JobTests {
 	public void J9_ShareSendsAnIntentWithTheLevel () {
 		Game.Launch (build: false);
 		UserDataHelper.saveUserScore (5);
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		Game.PlayLevel ();
 		Assert.True (gui.getIsShareBtnShowing ());
 
@@ -206,8 +200,7 @@ public class JobTests {
 		Game.Launch (build: false);
 		PlayGamesPlatform.Instance.Authenticate (ok => {});
 		PlayGamesPlatform.Instance.ReportScore (30, Game.LEVEL_BOARD, ok => {});
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		Assert.Equal ("successful", UserDataHelper.getSocialSignInStatus ());
 		Assert.Equal ("31", Game.Count ());
 		Assert.Equal (30, UserDataHelper.getUserHighScore ());
@@ -276,8 +269,7 @@ public class JobTests {
 		UserDataHelper.saveUserStars (30);
 		UserDataHelper.addLightToAvailableLights ("lamp");
 		UserDataHelper.setLastSelectedLight ("lamp");
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		gui.clearData ();
 		Assert.False (File.Exists (Path.Combine (Application.persistentDataPath, "userdata.txt")));
 

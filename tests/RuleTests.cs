@@ -83,8 +83,7 @@ public class RuleTests {
 		UserDataHelper.saveUserScore (39);
 		UserDataHelper.addRewardedAward (LevelManager.REWARD_STARS_FIRST_LAUNCH);
 		UserDataHelper.addRewardedAward ("reward_stars_100_30");
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		Assert.Equal (Game.DarkColours () [3], Game.Background ());
 		Assert.False (Scene.gui.showRewardButtonPanel.activeSelf);
 		Game.PlayLevel ();
@@ -117,8 +116,7 @@ public class RuleTests {
 	public void ARefusedSignInIsSavedADeniedOneIsNotRetriedAndTheLeaderboardSignsInFirst () {
 		Game.Launch (build: false);
 		PlayGamesPlatform.PlayerRefuses = true;
-		Scene.Build ();
-		Engine.Run (4f);
+		Game.Build ();
 		Assert.Equal ("failed", UserDataHelper.getSocialSignInStatus ());
 		Scene.gui.OnSocialSignInCancelBtnClick ();
 		Assert.Equal ("denied", UserDataHelper.getSocialSignInStatus ());
