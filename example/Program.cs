@@ -73,7 +73,7 @@ public static class Program {
 		if (gui.lightsShowing) panels.Add ("lights");
 		Text count = Scene.get<Text> (lm, "visibleLevelText");
 		MasterElectronScript electron = Scene.get<MasterElectronScript> (lm, "mMasterElectronScriptVisible");
-		GameObject target = GameObject.Find ("DormantElectron(Clone)") ?? GameObject.Find ("StarDormantElectron(Clone)");
+		GameObject target = Scene.target ();
 		return string.Format ("[{0:0.00}s] {1} | stars {2} | count {3} | light {4} | {5} | panels: {6} | electron {7} target {8}",
 			Time.time, gui.userScore.text, gui.userStars.text, count == null ? "-" : count.text, lm.getCurrentLight (),
 			Scene.iapButtonText.text, string.Join (" ", panels),

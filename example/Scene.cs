@@ -24,6 +24,11 @@ public static class Scene {
 		}
 	}
 
+	// The pending target electron, plain or star, if any.
+	public static GameObject target () {
+		return GameObject.Find ("DormantElectron(Clone)") ?? GameObject.Find ("StarDormantElectron(Clone)");
+	}
+
 	static GameObject add (string name, GameObject parent, bool active = true) {
 		GameObject go = new GameObject (name);
 		if (parent != null)

@@ -46,10 +46,6 @@ public static class Game {
 		Engine.Frame (1f / 60f);
 	}
 
-	public static GameObject Target () {
-		return GameObject.Find ("DormantElectron(Clone)") ?? GameObject.Find ("StarDormantElectron(Clone)");
-	}
-
 	public static MasterElectronScript Electron () {
 		return Scene.get<MasterElectronScript> (Scene.levelManager, "mMasterElectronScriptVisible");
 	}
@@ -62,7 +58,7 @@ public static class Game {
 	public static void Catch () {
 		for (int i = 0; i < 200; i++) {
 			Vector2 e = Electron ().transform.position;
-			Vector2 t = Target ().transform.position;
+			Vector2 t = Scene.target ().transform.position;
 			float d = Mathf.Abs (Mathf.Atan2 (e.y, e.x) - Mathf.Atan2 (t.y, t.x));
 			if (Math.Min (d, 2 * Mathf.PI - d) < 0.06f)
 				break;

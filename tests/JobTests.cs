@@ -59,12 +59,12 @@ public class JobTests {
 		Assert.Equal (0.8980392f, Game.Background ().r);
 		Assert.Equal (1, lm.getFailCount ());
 		Game.Tap ();
-		Assert.Null (Game.Target ());
+		Assert.Null (Scene.target ());
 
 		Engine.Run (0.5f);
 		Game.Tap ();
 		Assert.Equal ("2", Game.Count ());
-		Assert.NotNull (Game.Target ());
+		Assert.NotNull (Scene.target ());
 		Game.Tap ();
 		Engine.Run (0.5f);
 		Game.Tap ();

@@ -73,7 +73,7 @@ public class RuleTests {
 
 		Engine.Run (2.5f);
 		Assert.False (Game.Electron ().run);
-		Assert.Null (Game.Target ());
+		Assert.Null (Scene.target ());
 		Assert.Equal (1, Scene.levelManager.getFailCount ());
 	}
 
