@@ -339,15 +339,15 @@ public class GUIManager : MonoBehaviour {
 		log.d ("showShareBtn 1");
 		log.d ("shareBtnIsShowing share " + shareBtnIsShowing);
 		log.d ("showShareBtn 2");
-		// Any call with show false, or a repeat call with show true, falls through to the hide
-		// trigger, so showing twice hides the button.
+		// A call with show false fires the hide trigger; a repeat call with show true leaves the
+		// button showing.
 		if (show && (shareBtnIsShowing != show)) {
 			log.d ("showShareBtn 3");
 			Transform panelObj = this.transform.FindChild ("ShareBtn");
 			panelObj.GetComponent<Animator> (). SetTrigger ("shareBtnShow");
 			log.d ("showShareBtn 4");
 		}
-		else {
+		else if (!show) {
 			log.d ("showShareBtn 5");
 			Transform panelObj = this.transform.FindChild ("ShareBtn");
 			panelObj.GetComponent<Animator> (). SetTrigger ("shareBtnHide");

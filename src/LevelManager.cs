@@ -406,7 +406,9 @@ public class LevelManager : MonoBehaviour {
 		// PlayerCentered with a row count of 1 loads only the signed-in player's own entry.
 		GooglePlayGames.PlayGamesPlatform.Instance.LoadScores(leaderboardName, GooglePlayGames.BasicApi.LeaderboardStart.PlayerCentered, 1, GooglePlayGames.BasicApi.LeaderboardCollection.Public, GooglePlayGames.BasicApi.LeaderboardTimeSpan.AllTime, (data) => {
 				if (data.Valid) {
-					int remoteScore = int.Parse (data.PlayerScore.formattedValue);
+					// A player with no entry yet has no score, which counts as 0, and formattedValue may
+					// carry separators, so the number itself is read.
+					int remoteScore = data.PlayerScore != null ? (int)data.PlayerScore.value : 0;
 					log.d("remoteScore: " + remoteScore);
 					
 					if(leaderboardName.Equals(LEADERBOARD_LEVEL_ID)){
@@ -424,7 +426,7 @@ public class LevelManager : MonoBehaviour {
 						}
 						
 						if(reportScore)
-							addScoreToLeaderboard (getTotalElectrons () - 1, LEADERBOARD_LEVEL_ID, true);
+							addScoreToLeaderboard (getTotalElectrons () - 1, LEADERBOARD_LEVEL_ID, false);
 					}else if(leaderboardName.Equals(LEADERBOARD_STARS_ID)){
 						// Remote stars are only logged; local stars are never replaced from the
 						// leaderboard.
@@ -473,7 +475,7 @@ public class LevelManager : MonoBehaviour {
 		if (Social.localUser.authenticated) {
 			addScoreToLeaderboard (getTotalElectrons () - 1, LEADERBOARD_LEVEL_ID, false);
 			addScoreToLeaderboard (getTotalStars (), LEADERBOARD_STARS_ID, false);
-		} else {
+		} else if (log != null) {
 			log.d("--->>user not authenticated");
 		}
 	}

@@ -1,6 +1,8 @@
 // Stand-in for Unity's social API and for Google Play Games, which becomes the active platform: sign-in
-// answers success unless PlayerRefuses is set; scores are kept in memory, the best per leaderboard.
+// answers success unless PlayerRefuses is set; scores are kept in memory, the best per leaderboard, and a load
+// answers for a signed-in player, with no score where the player has no entry, formatted as a leaderboard shows it.
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 
@@ -11,6 +13,7 @@ namespace UnityEngine.SocialPlatforms {
 	}
 
 	public interface IScore {
+		long value { get; }
 		string formattedValue { get; }
 	}
 
@@ -22,7 +25,15 @@ namespace UnityEngine.SocialPlatforms {
 
 namespace UnityEngine {
 	public static class Social {
-		public static ISocialPlatform Active;
+		// Until a platform is activated, Unity's own local one answers, its user not signed in.
+		class Local : ISocialPlatform, ILocalUser {
+			public ILocalUser localUser { get { return this; } }
+			public bool authenticated { get { return false; } }
+			public void Authenticate (Action<bool> callback) { callback (false); }
+			public void ReportScore (long score, string board, Action<bool> callback) { callback (false); }
+		}
+		internal static readonly ISocialPlatform Default = new Local ();
+		public static ISocialPlatform Active = Default;
 		public static ILocalUser localUser { get { return Active.localUser; } }
 		public static void ReportScore (long score, string board, Action<bool> callback) { Active.ReportScore (score, board, callback); }
 	}
@@ -44,7 +55,8 @@ namespace GooglePlayGames {
 
 	public class PlayGamesPlatform : ISocialPlatform, ILocalUser {
 		class Score : IScore {
-			public string formattedValue { get; set; }
+			public long value { get; set; }
+			public string formattedValue { get { return value.ToString ("N0", CultureInfo.InvariantCulture); } }
 		}
 
 		public static bool DebugLogEnabled;
@@ -57,7 +69,7 @@ namespace GooglePlayGames {
 		internal static void Reset () {
 			Instance = new PlayGamesPlatform ();
 			PlayerRefuses = false;
-			UnityEngine.Social.Active = null;
+			UnityEngine.Social.Active = UnityEngine.Social.Default;
 		}
 
 		public ILocalUser localUser { get { return this; } }
@@ -76,7 +88,7 @@ namespace GooglePlayGames {
 
 		public void LoadScores (string board, LeaderboardStart start, int rowCount, LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback) {
 			bool held = signedIn && scores.ContainsKey (board);
-			callback (new LeaderboardScoreData { Valid = held, PlayerScore = held ? new Score { formattedValue = scores [board].ToString () } : null });
+			callback (new LeaderboardScoreData { Valid = signedIn, PlayerScore = held ? new Score { value = scores [board] } : null });
 		}
 
 		public void ShowLeaderboardUI () {

@@ -79,7 +79,7 @@ public static class Game {
 	public static string Score (string board) {
 		string score = null;
 		PlayGamesPlatform.Instance.LoadScores (board, LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime,
-			data => score = data.Valid ? data.PlayerScore.formattedValue : null);
+			data => score = data.PlayerScore != null ? data.PlayerScore.formattedValue : null);
 		return score;
 	}
 

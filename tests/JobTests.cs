@@ -188,6 +188,9 @@ public class JobTests {
 		Game.Build ();
 		Game.PlayLevel ();
 		Assert.True (gui.getIsShareBtnShowing ());
+		gui.onSettingsClick ();
+		gui.onCloseSettingsClick ("SettingsPanel");
+		Assert.Equal ("shareBtnShow", gui.shareBtn.GetComponent<Animator> ().triggers.Last ());
 
 		gui.onShareBtnClick ();
 		Assert.False (gui.getIsShareBtnShowing ());
@@ -201,6 +204,7 @@ public class JobTests {
 		PlayGamesPlatform.Instance.Authenticate (ok => {});
 		PlayGamesPlatform.Instance.ReportScore (30, Game.LEVEL_BOARD, ok => {});
 		Game.Build ();
+		Assert.Equal ("loadEnd", gui.LoadAnimation.GetComponent<Animator> ().triggers.Last ());
 		Assert.Equal ("successful", UserDataHelper.getSocialSignInStatus ());
 		Assert.Equal ("31", Game.Count ());
 		Assert.Equal (30, UserDataHelper.getUserHighScore ());
@@ -211,8 +215,10 @@ public class JobTests {
 		Assert.Equal ("9", Game.Score (LevelManager.LEADERBOARD_STARS_ID));
 		Assert.Contains ("[leaderboard] YOUR_STARS_LEADERBOARD_ID: 9", Game.output.ToString ());
 
+		PlayGamesPlatform.Instance.ReportScore (1200, Game.LEVEL_BOARD, ok => {});
 		lm.authenticateGameCenter (false);
 		Assert.Equal (" successful, successful . ", gui.loginText.text);
+		Assert.Equal ("1201", Game.Count ());
 	}
 
 	[Fact]
