@@ -124,8 +124,8 @@ public class GUIManager : MonoBehaviour {
 	public void onChangeToNextLevelClick() {
 		// Allows stepping at most one level past the stored high score, so with a high score of 12
 		// the selector stops at 13. Int32.Parse throws if the label holds anything but an integer.
-		if (Int32.Parse(setLevelTxt.text.ToString()) + 1 <= UserDataHelper.getUserHighScore() + 1) {
-			int newLevel = Int32.Parse(setLevelTxt.text.ToString()) + 1;
+		if (Int32.Parse(setLevelTxt.text) + 1 <= UserDataHelper.getUserHighScore() + 1) {
+			int newLevel = Int32.Parse(setLevelTxt.text) + 1;
 			setLevelTxt.text = newLevel.ToString ();
 			playButtonClickSound ();
 		}
@@ -133,8 +133,8 @@ public class GUIManager : MonoBehaviour {
 
 	public void onChangeToPrevLevelClick() {	
 		// Level 1 is the floor; from 1 the click does nothing and plays no sound.
-		if (Int32.Parse(setLevelTxt.text.ToString()) - 1 >= 1) {
-			int newLevel = Int32.Parse(setLevelTxt.text.ToString()) - 1;
+		if (Int32.Parse(setLevelTxt.text) - 1 >= 1) {
+			int newLevel = Int32.Parse(setLevelTxt.text) - 1;
 			setLevelTxt.text = newLevel.ToString ();
 			playButtonClickSound ();
 		}
@@ -143,7 +143,7 @@ public class GUIManager : MonoBehaviour {
 	public void onCloseSettingsClick (string panel) {
 		// The label value becomes the live level here: it is stored as total electrons and as the
 		// previous ad level before the level UI and current level are refreshed.
-		int prevELectronsLevel = Int32.Parse(setLevelTxt.text.ToString());
+		int prevELectronsLevel = Int32.Parse(setLevelTxt.text);
 		settingsVisible = false;
 		settingsPanelGameObject.GetComponent<Animator> ().SetTrigger ("hideSettings");
 		mLevelManagerScript.setTotalElectrons (prevELectronsLevel);

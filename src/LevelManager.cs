@@ -178,8 +178,8 @@ public class LevelManager : MonoBehaviour {
 
 		// The visible level sits at the default spot and the next level waits one screen width to
 		// its right.
-		mVisibleLevel = Instantiate (LevelGameObject, new Vector2 (X_DEFAULT_LOC, Y_DEFAULT_LOC), Quaternion.identity) as GameObject;
-		mNextLevel = Instantiate (LevelGameObject, new Vector2 (screenWidth, Y_DEFAULT_LOC), Quaternion.identity) as GameObject;
+		mVisibleLevel = Instantiate (LevelGameObject, new Vector2 (X_DEFAULT_LOC, Y_DEFAULT_LOC), Quaternion.identity);
+		mNextLevel = Instantiate (LevelGameObject, new Vector2 (screenWidth, Y_DEFAULT_LOC), Quaternion.identity);
 
 		visibleLevelText = mVisibleLevel.GetComponentInChildren<Text> ();
 		visibleLevelText.text = getTotalElectrons ().ToString ();
@@ -840,7 +840,7 @@ public class LevelManager : MonoBehaviour {
 
 
 	private void runFailAnimation(){
-		((Behaviour)mVisibleLevel.GetComponent<Animator> ()).enabled = true;
+		mVisibleLevel.GetComponent<Animator> ().enabled = true;
 		mVisibleLevel.GetComponent<Animator> ().SetTrigger (LEVEL_FAILED_ANIM_TRIGGER);
 		mCoroutine = DisableLevelAnimator (0.25f); //animator is long, best way to stop it, for some odd reson 
 		StartCoroutine (mCoroutine);
@@ -933,8 +933,7 @@ public class LevelManager : MonoBehaviour {
 	int getAdsFrequency(){
 		// The cast truncates a float in [2, 4], so this is 2 or 3, and 4 only when Range returns
 		// exactly its maximum.
-		int freq = (int)UnityEngine.Random.Range (2f, 4f);
-		return freq;
+		return (int)UnityEngine.Random.Range (2f, 4f);
 	}
 
 	#pragma warning disable
@@ -947,7 +946,7 @@ public class LevelManager : MonoBehaviour {
 		yield return new WaitForSeconds (waitTime);
 		//reset the animator position
 		mVisibleLevel.transform.position = new Vector2(mVisibleLevel.transform.position.x, 0);
-		((Behaviour)mVisibleLevel.GetComponent<Animator> ()).enabled = false;
+		mVisibleLevel.GetComponent<Animator> ().enabled = false;
 	}
 
 	IEnumerator WaitForNextLevel(float waitTime){

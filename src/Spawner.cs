@@ -54,7 +54,6 @@ public class Spawner : MonoBehaviour {
 	}
 
 	public Vector2 findNextNodePair(int c1, int c2, int totalNodes, string path, int polarity, int level){
-		Vector2 initialPos;
 		// This is the offset from the previous pair. Polarity 0 steps forward and other polarities
 		// step backward, and easy mode moves further than hard mode.
 		int shiftPos = path.Equals ("easy") ? polarity == 0 ? 2 : totalNodes - 2 : polarity == 0 ? 1 : totalNodes - 1;
@@ -75,8 +74,7 @@ public class Spawner : MonoBehaviour {
 			x = (spawnerEdges[nextPairs.getNode1()].position.x + spawnerEdges[nextPairs.getNode2()].position.x)/2;
 			y = (spawnerEdges[nextPairs.getNode1()].position.y + spawnerEdges[nextPairs.getNode2()].position.y)/2;
 		}
-		initialPos = new Vector2(x, y);
-		return initialPos;
+		return new Vector2(x, y);
 
 	}
 
@@ -84,8 +82,7 @@ public class Spawner : MonoBehaviour {
 		float easyProbability = getProbabilityOfEasyNodes (level, mode);
 		NodePairs toReturn = new NodePairs (0, 1);
 
-		float randTosss = toss ();
-		int randomSelector = randTosss <= easyProbability ? 1 : 3;
+		int randomSelector = toss () <= easyProbability ? 1 : 3;
 
 		// Random.Range with ints excludes the upper bound, so the selector drops the last one or
 		// three candidates. With 8 edges there are 5 pairs: a selector of 1 picks from indices 0
