@@ -143,12 +143,12 @@ public class GUIManager : MonoBehaviour {
 	public void onCloseSettingsClick (string panel) {
 		// The label value becomes the live level here: it is stored as total electrons and as the
 		// previous ad level before the level UI and current level are refreshed.
-		int prevELectronsLevel = Int32.Parse(setLevelTxt.text);
+		int selectedLevel = Int32.Parse(setLevelTxt.text);
 		settingsVisible = false;
 		settingsPanelGameObject.GetComponent<Animator> ().SetTrigger ("hideSettings");
-		mLevelManagerScript.setTotalElectrons (prevELectronsLevel);
-		mLevelManagerScript.setPrevAdLevel (prevELectronsLevel);
-		setLevelUI (prevELectronsLevel, true);
+		mLevelManagerScript.setTotalElectrons (selectedLevel);
+		mLevelManagerScript.setPrevAdLevel (selectedLevel);
+		setLevelUI (selectedLevel, true);
 		mLevelManagerScript.updateCurrentLevel (false);
 		if (panel == "HowToPlayPanel") {
 			Transform panelObj = this.settingsPanelGameObject.transform.FindChild ("HowToPlayPanel");

@@ -87,7 +87,7 @@ public class LevelManager : MonoBehaviour {
 		new Color(0.79607844f, 0.6901961f, 0.50980395f, 0f)};
 
 	//length of the background color lerp animation
-	private float mLerDur = 2.5f;
+	private float mLerpDuration = 2.5f;
 	private float mDelta = 1f;
 
 	//dictionary with all lights tag names as keys and light specs as values
@@ -108,7 +108,7 @@ public class LevelManager : MonoBehaviour {
     public float screenWidth;
     private GameObject mVisibleLevel;
     private GameObject mNextLevel;
-    //variable for mGUIManagerScript.jstatetransition between levels
+    //variables for the state transition between levels
     private bool goToNextLevel; //used by baby
     private bool goingToNextLevel; //used by my brain
     private bool waitingForNextLevel;
@@ -173,8 +173,8 @@ public class LevelManager : MonoBehaviour {
 		Camera cam = UnityEngine.Camera.main;
 
 		//In case you want it to be a vertical resolution
-		float halfWidth = 2f * cam.orthographicSize;
-		screenWidth = halfWidth * cam.aspect;
+		float screenHeight = 2f * cam.orthographicSize;
+		screenWidth = screenHeight * cam.aspect;
 
 		// The visible level sits at the default spot and the next level waits one screen width to
 		// its right.
@@ -501,7 +501,7 @@ public class LevelManager : MonoBehaviour {
 			}
 
 			if (mDelta < 1) {
-				mDelta += Time.deltaTime / mLerDur;
+				mDelta += Time.deltaTime / mLerpDuration;
 			}
 			// This exact float comparison works because Vector2.MoveTowards returns the target
 			// itself once it is within one step, so x lands on X_DEFAULT_LOC exactly and the swap
@@ -945,7 +945,7 @@ public class LevelManager : MonoBehaviour {
 	IEnumerator DisableLevelAnimator(float waitTime){
 		yield return new WaitForSeconds (waitTime);
 		//reset the animator position
-		mVisibleLevel.transform.position = new Vector2(mVisibleLevel.transform.position.x, 0);
+		mVisibleLevel.transform.position = new Vector2(mVisibleLevel.transform.position.x, Y_DEFAULT_LOC);
 		mVisibleLevel.GetComponent<Animator> ().enabled = false;
 	}
 

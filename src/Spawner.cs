@@ -53,24 +53,24 @@ public class Spawner : MonoBehaviour {
 		return electron;
 	}
 
-	public Vector2 findNextNodePair(int c1, int c2, int totalNodes, string path, int polarity, int level){
+	public Vector2 findNextNodePair(int c1, int c2, int totalNodes, string mode, int polarity, int level){
 		// This is the offset from the previous pair. Polarity 0 steps forward and other polarities
 		// step backward, and easy mode moves further than hard mode.
-		int shiftPos = path.Equals ("easy") ? polarity == 0 ? 2 : totalNodes - 2 : polarity == 0 ? 1 : totalNodes - 1;
+		int shiftPos = mode.Equals ("easy") ? polarity == 0 ? 2 : totalNodes - 2 : polarity == 0 ? 1 : totalNodes - 1;
 		int direction = polarity == 0 ? 1 : -1;
 		List<NodePairs> allNodes = new List<NodePairs> ();
 		for(int i =0; i <= totalNodes/2; i++){
 			// The modulo keeps both indices within spawnerEdges.
 			allNodes.Add (new NodePairs ((c1+shiftPos+(direction*i))%totalNodes, (c2 + shiftPos + (direction*i))%totalNodes));
 		}
-		NodePairs nextPairs = getNextNode (allNodes, level, path);
+		NodePairs nextPairs = getNextNode (allNodes, level, mode);
 
 		previousFirstIdx = nextPairs.getNode1();
 		previousSecondIdx = nextPairs.getNode2();
 		float x = Random.Range (spawnerEdges[nextPairs.getNode1()].position.x, spawnerEdges[nextPairs.getNode2()].position.x);
 		float y = Random.Range (spawnerEdges[nextPairs.getNode1()].position.y, spawnerEdges[nextPairs.getNode2()].position.y);
 		// Hard mode overrides the random point and uses the exact midpoint between the two edges.
-		if (path.Equals ("hard")) {
+		if (mode.Equals ("hard")) {
 			x = (spawnerEdges[nextPairs.getNode1()].position.x + spawnerEdges[nextPairs.getNode2()].position.x)/2;
 			y = (spawnerEdges[nextPairs.getNode1()].position.y + spawnerEdges[nextPairs.getNode2()].position.y)/2;
 		}
